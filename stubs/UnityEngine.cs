@@ -52,7 +52,7 @@ namespace UnityEngine {
 		public AudioSource audio => Get<AudioSource>();
 		public Renderer renderer => Get<Renderer>();
 		static string Path(GameObject o) => o.transform.parent ? Path(o.transform.parent.gameObject) + "/" + o.name : o.name;
-		public static GameObject Find(string name) => Scene.objects.Find(o => Path(o) == name || Path(o).EndsWith("/" + name));
+		public static GameObject Find(string name) => Scene.objects.Find(o => ("/" + Path(o)).EndsWith("/" + name));
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Scene.objects.Where(o => o.tag == tag).ToArray();
 	}
 
