@@ -62,14 +62,14 @@ public static class Example {
 			var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			var arg = w.Length > 1 ? w[1] : "";
 			float x = 0, y = 0;
-			var hit = Scene.objects.FirstOrDefault(o => o.tag == arg && o.collider && o.collider.isTrigger);
+			GameObject hit = null;
 			if (w.Length == 3 && w[0] == "click" && float.TryParse(w[1], out x) && float.TryParse(w[2], out y))
 				Input.click = new Vector2(x, y);
 			else if (line == "tap")
 				Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
 			else if (w.Length == 2 && w[0] == "key" && Enum.TryParse(arg, out KeyCode key))
 				Input.keys.Add(key);
-			else if (w.Length == 2 && w[0] == "hit" && hit)
+			else if (w.Length == 2 && w[0] == "hit" && (hit = Scene.objects.FirstOrDefault(o => o.tag == arg && o.collider && o.collider.isTrigger)))
 				Scene.Trigger(bird, hit.collider);
 			else if (w.Length == 2 && w[0] == "wait" && float.TryParse(arg, out x) && x >= 0)
 				for (int i = 1; i < Math.Round(x / Scene.step); i++) Scene.Frame();
