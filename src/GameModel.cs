@@ -99,9 +99,10 @@ public class GameModel : MonoBehaviour {
 					if(GUIModel.getInstance().CurrentScreen==ScreenList.GAME_PLAY)
 					transform.position=new Vector3(transform.position.x+Time.deltaTime*1,transform.position.y,transform.position.z);
 
-					// Let him up
-					if((Input.touchCount>0&&Input.GetTouch(0).phase==TouchPhase.Began) 
-					    || Input.GetKeyDown(KeyCode.Space) )
+					// Let him up, but not while the exit dialog holds the game paused
+					if(GUIModel.getInstance().CurrentScreen!=ScreenList.CONFIRM_EXIT
+					   && ((Input.touchCount>0&&Input.GetTouch(0).phase==TouchPhase.Began) 
+					    || Input.GetKeyDown(KeyCode.Space)) )
 					{
 						JumpUp();	
 						FlyStopTime=Time.time+0.5f;

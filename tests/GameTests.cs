@@ -167,12 +167,13 @@ public class GameTests {
 
 	[Fact]
 	public void EscapePausesUntilNoAndYesQuits() {
-		var s = Play(Start, "tap", "key Escape", "wait 1", No, "wait 0.1", "key Escape", Yes, "tap");
+		var s = Play(Start, "tap", "key Escape", "tap", "wait 1", No, "wait 0.1", "key Escape", Yes, "tap");
 		Assert.Contains("Label BrownText \"DO YOU WANT TO EXIT\"", s[3]);
 		Assert.Contains("AdMob interstitial shown", s[3]);
-		Assert.Equal(Value(s[3], "at"), Value(s[4], "at"));
-		Assert.Contains("screen GAME_PLAY", s[5]);
-		Assert.NotEqual(Value(s[5], "at"), Value(s[6], "at"));
-		Assert.Equal(9, s.Length);
+		Assert.Contains("screen CONFIRM_EXIT", s[5]);
+		Assert.Equal(Value(s[3], "at"), Value(s[5], "at"));
+		Assert.Contains("screen GAME_PLAY", s[6]);
+		Assert.NotEqual(Value(s[6], "at"), Value(s[7], "at"));
+		Assert.Equal(10, s.Length);
 	}
 }
