@@ -81,7 +81,7 @@ public class GameModel : MonoBehaviour {
 				
 		case PlAYER_STATE.FLYING:
 				{
-					Vector3 velocty =BirdGraphcis.rigidbody.rigidbody.velocity;
+					Vector3 velocty =BirdGraphcis.rigidbody.velocity;
 					float min=-2.5f;
 					float max=-4;
 
@@ -118,7 +118,7 @@ public class GameModel : MonoBehaviour {
 	{
 		GUIModel.getInstance().CurrentScreen=ScreenList.GAME_PLAY;
 		BirdGraphcis.rigidbody.isKinematic=false;
-		BirdGraphcis.rigidbody.rigidbody.velocity=new Vector3(0,3,0);;
+		BirdGraphcis.rigidbody.velocity=new Vector3(0,3,0);
 
 		WindCutAudio.audio.Play();
 	}

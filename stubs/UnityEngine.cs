@@ -60,7 +60,6 @@ namespace UnityEngine {
 		public GameObject gameObject;
 		public Transform transform => gameObject.transform;
 		public string tag => gameObject.tag;
-		public Rigidbody rigidbody => gameObject.rigidbody;
 		public Collider collider => gameObject.collider;
 		public AudioSource audio => gameObject.audio;
 		public Renderer renderer => gameObject.renderer;
