@@ -81,14 +81,14 @@ public class GameModel : MonoBehaviour {
 				
 		case PlAYER_STATE.FLYING:
 				{
-					Vector3 velocty =BirdGraphcis.rigidbody.velocity;
-					float min=-2.5f;
-					float max=-4;
+					Vector3 velocity =BirdGraphcis.rigidbody.velocity;
+					float max=-2.5f;
+					float min=-4;
 
 					// Vertical speed is clamped between -4 and -2.5 and mapped to a 0 to -1
 					// fraction, which tilts the bird from 0 to -100 degrees; at -3.25 the tilt is
 					// -50.
-					float HandlingPercentage=(Mathf.Clamp(velocty.y,max,min)-min)/(max-min);
+					float HandlingPercentage=(Mathf.Clamp(velocity.y,min,max)-max)/(min-max);
 					HandlingPercentage*=-1;
 					BirdGraphcis.transform.localEulerAngles=new Vector3(0,0,HandlingPercentage*100);
 
