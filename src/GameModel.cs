@@ -177,19 +177,19 @@ public class GameModel : MonoBehaviour {
 			// scrolls off screen.
 			Destroy(GameObject.Find(CurrentSegmentIndex.ToString()), 10);
 			}
-				int Temp=CurrentSegmentIndex;
-				int TempPlusOne=(Temp+1)%Segments.Length;
-			CurrentSegmentIndex=TempPlusOne;
+				int PassedIndex=CurrentSegmentIndex;
+				int NextIndex=(PassedIndex+1)%Segments.Length;
+			CurrentSegmentIndex=NextIndex;
 
 				// Wrapping from the last segment back to 0 also moves this object to the new
 				// segment's x position.
-				if(Temp==Segments.Length-1)
+				if(PassedIndex==Segments.Length-1)
 			{
-				GenerateSegment(TempPlusOne.ToString(),true);
+				GenerateSegment(NextIndex.ToString(),true);
 			}
 			else
 			{
-				GenerateSegment(TempPlusOne.ToString(),false);
+				GenerateSegment(NextIndex.ToString(),false);
 			}
 			break;
 		}
