@@ -64,7 +64,7 @@ public class GameModel : MonoBehaviour {
 
 	void Update () {
 
-		blob.transform.position=new Vector3(BirdGraphcis.transform.position.x,BirdGraphcis.transform.position.y,BirdGraphcis.transform.position.z);
+		blob.transform.position=BirdGraphcis.transform.position;
 
 
 		switch(CurrentState)
