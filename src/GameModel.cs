@@ -200,7 +200,7 @@ public class GameModel : MonoBehaviour {
 
 		print("Restoring");
 		Transform Pane=GetSegmentByName(SegmentName);
-		GameObject NewPane=(GameObject)GameObject.Instantiate(Pane.gameObject,Pane.transform.position,Pane.transform.rotation);
+		GameObject NewPane=(GameObject)GameObject.Instantiate(Pane.gameObject,Pane.position,Pane.rotation);
 		NewPane.name=SegmentName;
 		// Each segment prefab must have a matching "PathContainer/Segment" plus its name holder,
 		// or Find returns null here.
